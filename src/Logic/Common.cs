@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Reflection;
+using Microsoft.Win32;
+using System.IO;
+using System.Security.Cryptography;
+
+namespace WiegandTool.Logic
+{
+    /// <summary>
+    /// Static helpers shared by the tool: date offsets, big-endian byte fields, password hashing
+    /// and install paths.
+    /// </summary>
+    public class Common
+    {
+        public static long TickCount
+        {
+            get
+            {
+                // Milliseconds from local wall-clock time, so it jumps when the system clock or
+                // time zone changes.
+                return DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
+            }
+        }
+
+        /// <summary>
+        /// Device times are stored as unsigned seconds after StartingDate, e.g. 86400 gives 2
+        /// January 2013.
+        /// </summary>
+        public static DateTime GetTimeFromSeconds(uint secondsFromStart)
+        {
+            return StartingDate.AddSeconds(secondsFromStart);
+        }
+
+        public static DateTime StartingDate
+        {
+            get
+            {
+                return new DateTime(2013, 1, 1);
+            }
+        }
+
+        public static DateTime MaxValidTo
+        {
+            get
+            {
+                 return new DateTime(2044, 1, 1);
+            }
+        }
+
+        /// <summary>
+        /// Fractional minutes are truncated, and a date before StartingDate gives a negative value
+        /// whose conversion to uint does not yield a meaningful minute count.
+        /// </summary>
+        public static uint GetMinutesFromStart(DateTime date)
+        {
+            return (uint)(date - StartingDate).TotalMinutes;
+        }
+
+        /// <summary>
+        /// Reads four bytes big-endian, most significant first: bytes 01 02 03 04 give 0x01020304.
+        /// The caller must ensure index+3 is inside the array.
+        /// </summary>
+        public static uint ToUInt32(byte[] arr, int index)
+        {
+            uint i = 0;
+            for (int y = index; y < index + 4; y++)
+            {
+                i = i << 8;
+                i = i + arr[y];
+            }
+            return i;
+        }
+
+        /// <summary>
+        /// Same as ToUInt32 but over three bytes, so the result never exceeds 0xFFFFFF.
+        /// </summary>
+        public static uint ToUInt24(byte[] arr, int index)
+        {
+            uint i = 0;
+            for (int y = index; y < index + 3; y++)
+            {
+                i = i << 8;
+                i = i + arr[y];
+            }
+            return i;
+        }
+
+        /// <summary>
+        /// Big-endian, the inverse of ToUInt32.
+        /// </summary>
+        public static byte[] GetBytes(uint value)
+        {
+            List<byte> arr = new List<byte>();
+            arr.Add((byte)(value >> 24));
+            arr.Add((byte)(value >> 16));
+            arr.Add((byte)(value >> 8));
+            arr.Add((byte)(value >> 0));
+            return arr.ToArray();
+        }
+
+        /// <summary>
+        /// Only the low 24 bits are written; anything above 0xFFFFFF is silently dropped.
+        /// </summary>
+        public static byte[] GetBytesFromUint24(uint value)
+        {
+            List<byte> arr = new List<byte>();
+            arr.Add((byte)(value >> 16));
+            arr.Add((byte)(value >> 8));
+            arr.Add((byte)(value >> 0));
+            return arr.ToArray();
+        }
+
+
+        public static byte[] GetBytes(ushort value)
+        {
+            List<byte> arr = new List<byte>();
+            arr.Add((byte)((value >> 8)));
+            arr.Add((byte)(value));
+            return arr.ToArray();
+        }
+
+        internal static ushort ToUInt16(byte[] value, int index)
+        {
+            ushort i = (ushort)value[index];
+            i = (ushort)(i << 8);
+            i = (ushort)(i + (ushort)value[index + 1]);
+            return i;
+        }
+
+        /// <summary>
+        /// Both indices are inclusive, so GetRange(a, 4, 7) returns four bytes.
+        /// </summary>
+        public static byte[] GetRange(byte[] source, int startIndex, int stopIndex)
+        {
+            List<byte> arr = new List<byte>();
+            for (int y = startIndex; y <= stopIndex; y++)
+                arr.Add(source[y]);
+            return arr.ToArray();
+        }
+
+        public static string OpenOfficeExcelPath
+        {
+            get
+            {
+                // Returns null when OpenOffice is not registered; the key's default value holds
+                // the install folder.
+                RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\OpenOffice.org\UNO\InstallPath", false);
+                if (key == null)
+                    return null;
+                string val = (string)key.GetValue("");
+                if (val == null)
+                    return null;
+                else
+                    return System.IO.Path.Combine(val, "SWRITER.EXE");
+            }
+        }
+
+        /// <summary>
+        /// SHA-512 over the UTF-16 bytes of password followed by the salt, returned as Base64.
+        /// Changing the salt or encoding invalidates every stored hash.
+        /// </summary>
+        public static string GetHash(string password)
+        {
+            SHA512Managed m = new SHA512Managed();
+            List<byte> op = new List<byte>();
+            op.AddRange(System.Text.Encoding.Unicode.GetBytes(password));
+            op.AddRange(System.Text.Encoding.Unicode.GetBytes(HashSalt));
+            byte[] hash =  m.ComputeHash(op.ToArray());
+            return Convert.ToBase64String(hash);
+        }
+
+        public static string ApplicationRunPath
+        {
+            get
+            {
+                string file = System.Reflection.Assembly.GetExecutingAssembly().Location;
+                return System.IO.Path.GetDirectoryName(file);
+            }
+        }
+
+        public static string GetFullPath(string fileName)
+        {
+            return Path.Combine(ApplicationRunPath, fileName);
+        }
+
+        private static string HashSalt = "HASH_SALT_PLACEHOLDER";
+
+        public static string DeviceConfigurationFileExtension = ".dcf";
+
+        /// <summary>
+        /// Always returns exactly 8 bytes: UTF-8 text truncated at 8 bytes or padded with zeros, so
+        /// a multi-byte character may be cut in half.
+        /// </summary>
+        public static byte[] NormalizePinCode(string text)
+        {
+            byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(text);
+            byte[] destArray = Enumerable.ToArray(Enumerable.Repeat<byte>(0, 8));
+            Array.Copy(inputBytes, destArray, Math.Min(8, inputBytes.Length));
+            return destArray;
+        }
+    }
+}
