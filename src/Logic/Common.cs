@@ -147,14 +147,16 @@ namespace WiegandTool.Logic
             {
                 // Returns null when OpenOffice is not registered; the key's default value holds
                 // the install folder.
-                RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\OpenOffice.org\UNO\InstallPath", false);
-                if (key == null)
-                    return null;
-                string val = (string)key.GetValue("");
-                if (val == null)
-                    return null;
-                else
-                    return System.IO.Path.Combine(val, "SWRITER.EXE");
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\OpenOffice.org\UNO\InstallPath", false))
+                {
+                    if (key == null)
+                        return null;
+                    string val = (string)key.GetValue("");
+                    if (val == null)
+                        return null;
+                    else
+                        return System.IO.Path.Combine(val, "SWRITER.EXE");
+                }
             }
         }
 
