@@ -117,16 +117,16 @@ namespace WiegandTool.Logic
         public static byte[] GetBytes(ushort value)
         {
             List<byte> arr = new List<byte>();
-            arr.Add((byte)((value >> 8)));
-            arr.Add((byte)(value));
+            arr.Add((byte)(value >> 8));
+            arr.Add((byte)value);
             return arr.ToArray();
         }
 
         internal static ushort ToUInt16(byte[] value, int index)
         {
-            ushort i = (ushort)value[index];
+            ushort i = value[index];
             i = (ushort)(i << 8);
-            i = (ushort)(i + (ushort)value[index + 1]);
+            i = (ushort)(i + value[index + 1]);
             return i;
         }
 

@@ -73,9 +73,9 @@ namespace WiegandTool.Logic
                 // Big-endian 16-bit index from bytes 4 and 5; 65535 signals that the frame is not
                 // a 12-byte reply.
                 if (ReceivedBytes.Length == 12)
-                    return (UInt16)((UInt16)(((UInt16)ReceivedBytes[4]) << 8) + ReceivedBytes[5]);
+                    return (UInt16)((ReceivedBytes[4] << 8) + ReceivedBytes[5]);
                 else
-                    return 65535;
+                    return UInt16.MaxValue;
             }
         }
 
