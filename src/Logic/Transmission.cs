@@ -58,8 +58,7 @@ namespace WiegandTool.Logic
             {
                 if (ReceivedBytes.Length == 28)
                 {
-                    RemoteDevice dev = new RemoteDevice(ReceivedBytes, 4);
-                    return dev;
+                    return new RemoteDevice(ReceivedBytes, 4);
                 }
                 else
                     return null;
@@ -88,8 +87,7 @@ namespace WiegandTool.Logic
                 // frame.
                 if ((ReceivedBytes.Length == 28) && (Command == Communication.CommandType.Get2Devices))
                 {
-                    RemoteDevice dev = new RemoteDevice(ReceivedBytes, 14);
-                    return dev;
+                    return new RemoteDevice(ReceivedBytes, 14);
                 }
                 else
                     return null;
@@ -114,8 +112,7 @@ namespace WiegandTool.Logic
                 // Only the command is checked here, so the frame must hold at least 8 bytes.
                 if (Command == Communication.CommandType.GetTime)
                 {
-                    DateTime dat = Common.StartingDate.AddSeconds(Common.ToUInt32(ReceivedBytes, 4));
-                    return dat;
+                    return Common.StartingDate.AddSeconds(Common.ToUInt32(ReceivedBytes, 4));
                 }
                 else return null;
             }
