@@ -65,13 +65,13 @@ namespace WiegandTool.Logic
         /// </summary>
         public static uint ToUInt32(byte[] arr, int index)
         {
-            uint i = 0;
+            uint result = 0;
             for (int y = index; y < index + 4; y++)
             {
-                i = i << 8;
-                i = i + arr[y];
+                result = result << 8;
+                result = result + arr[y];
             }
-            return i;
+            return result;
         }
 
         /// <summary>
@@ -79,13 +79,13 @@ namespace WiegandTool.Logic
         /// </summary>
         public static uint ToUInt24(byte[] arr, int index)
         {
-            uint i = 0;
+            uint result = 0;
             for (int y = index; y < index + 3; y++)
             {
-                i = i << 8;
-                i = i + arr[y];
+                result = result << 8;
+                result = result + arr[y];
             }
-            return i;
+            return result;
         }
 
         /// <summary>
@@ -124,10 +124,10 @@ namespace WiegandTool.Logic
 
         internal static ushort ToUInt16(byte[] value, int index)
         {
-            ushort i = value[index];
-            i = (ushort)(i << 8);
-            i = (ushort)(i + value[index + 1]);
-            return i;
+            ushort result = value[index];
+            result = (ushort)(result << 8);
+            result = (ushort)(result + value[index + 1]);
+            return result;
         }
 
         /// <summary>
@@ -166,11 +166,11 @@ namespace WiegandTool.Logic
         /// </summary>
         public static string GetHash(string password)
         {
-            SHA512Managed m = new SHA512Managed();
-            List<byte> op = new List<byte>();
-            op.AddRange(System.Text.Encoding.Unicode.GetBytes(password));
-            op.AddRange(System.Text.Encoding.Unicode.GetBytes(HashSalt));
-            byte[] hash =  m.ComputeHash(op.ToArray());
+            SHA512Managed sha512 = new SHA512Managed();
+            List<byte> saltedPassword = new List<byte>();
+            saltedPassword.AddRange(System.Text.Encoding.Unicode.GetBytes(password));
+            saltedPassword.AddRange(System.Text.Encoding.Unicode.GetBytes(HashSalt));
+            byte[] hash =  sha512.ComputeHash(saltedPassword.ToArray());
             return Convert.ToBase64String(hash);
         }
 
