@@ -199,7 +199,7 @@ namespace WiegandTool.Logic
         public static byte[] NormalizePinCode(string text)
         {
             byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(text);
-            byte[] destArray = Enumerable.ToArray(Enumerable.Repeat<byte>(0, 8));
+            byte[] destArray = new byte[8];
             Array.Copy(inputBytes, destArray, Math.Min(8, inputBytes.Length));
             return destArray;
         }
